@@ -93,7 +93,11 @@ namespace VVVV.Nodes
 				lengths = this.lengths[index];
 			}
 			
-			if (helpers.SliceCount < 2) return lengths;
+			if (helpers.SliceCount < 2)
+			{
+				FLength.Add(0);
+				return lengths;
+			}
 			
 			var totalLength = 0d;
 			// A closed path has one more segment than an open one, from the last point back to the
