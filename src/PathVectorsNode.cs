@@ -62,13 +62,12 @@ namespace VVVV.Nodes
 				lengths[i] = PreCalc(i);
 			}
 			
-			var index = 0;
 			for (var j = 0; j < SpreadMax; j++)
 			{
 				for (var x = 0; x < FInput[j].SliceCount; x++)
 				{
 					// Modulo wraps path data when there are more input spreads than paths.
-					Calc(lengths[j%lengths.Length], j, index++);
+					Calc(lengths[j%lengths.Length], j, x);
 				}
 			}
 		}
