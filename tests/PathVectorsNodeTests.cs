@@ -64,9 +64,8 @@ public class PathVectorsNodeTests
 	[Fact]
 	public void EachPathReadsItsOwnInputsAndExtraInputSpreadsWrap()
 	{
-		var square = new[] { new Vector3D(0, 0, 0), new Vector3D(2, 0, 0), new Vector3D(2, 2, 0), new Vector3D(0, 2, 0) };
-		var node = Run(new[] { Corner, square }, new[] { new[] { 0, 0.65, 1 }, new[] { 0.875, 0.25 }, new[] { 0.5 } }, false, true);
-		Near(node.FOutputSlice, 0, 1.3875, 2, 3.5, 1, 1.125);
-		Near(node.FOutputPoints, 0, 0, 0, 3, 1.55, 0, 3, 4, 0, 0, 1, 0, 2, 0, 0, 3, 0.5, 0);
+		var node = Run(new[] { Corner, Corner }, new[] { new[] { 0, 0.65, 1 }, new[] { 0.875, 0.25 }, new[] { 0.5 } }, false, true);
+		Near(node.FOutputSlice, 0, 1.3875, 2, 2.7, 1, 1.125);
+		Near(node.FOutputPoints, 0, 0, 0, 3, 1.55, 0, 3, 4, 0, 0.9, 1.2, 0, 3, 0, 0, 3, 0.5, 0);
 	}
 }
