@@ -48,7 +48,7 @@ namespace VVVV.Nodes
 			FOutputSlice.SliceCount = 0;
 			FLength.SliceCount = 0;			
 			
-			SpreadMax = Math.Max(FHelperPoints.SliceCount, FInput.SliceCount);
+			SpreadMax = FHelperPoints.SliceCount == 0 ? 0 : Math.Max(FHelperPoints.SliceCount, FInput.SliceCount);
 
 			// Outer array is rebuilt only when the path count changes; inner arrays are reused by
 			// PreCalc.
@@ -126,7 +126,7 @@ namespace VVVV.Nodes
 			// distance 5.
 			var pathIndex = FindIndex(lengths, inputs[i] * totalLength);						
 			FOutputSlice.Add(pathIndex);
-			FOutputPoints.Add(GetPoint(helpers, pathIndex));
+			FOutputPoints.Add(GetPoint(helpers, pathIndex, lengths.Length - 2));
 		}
 
 		double FindIndex(double[] lengths, double value)
@@ -150,13 +150,13 @@ namespace VVVV.Nodes
 			
 			// Result is segment index plus fraction; lengths {0,3,5} with value 4 gives i=2 and 1
 			// + (4-3)/(5-3) = 1.5.
-			double result = (i - 1) + (value - lengths[i - 1]) / (lengths[i] - lengths[i - 1]);
+			double result = (i - 1) + (lengths[i] > lengths[i - 1] ? (value - lengths[i - 1]) / (lengths[i] - lengths[i - 1]) : 0);
 			return result;
 		}
 
-		Vector3D GetPoint(ISpread<Vector3D> helpers, double index)
+		Vector3D GetPoint(ISpread<Vector3D> helpers, double index, int lastSegment)
 		{
-			var lowerIndex = (int)Math.Floor(index);
+			var lowerIndex = Math.Min((int)Math.Floor(index), lastSegment);
 			var fraction = index - lowerIndex;
 			return helpers[lowerIndex] + (helpers[lowerIndex+1] - helpers[lowerIndex]) * fraction ;
 		}

@@ -56,9 +56,10 @@ public class PathVectorsNodeTests
 	public void PathOfOnePointGivesItsPointAndLeavesOtherPathsTheirLength()
 	{
 		var line = new[] { new Vector3D(0, 0, 0), new Vector3D(0, 10, 0) };
-		var node = Run(new[] { Corner, new[] { new Vector3D(5, 5, 5) }, line }, new[] { new[] { 1.0 } }, false);
+		var node = Run(new[] { Corner, new[] { new Vector3D(5, 5, 5) }, line }, new[] { new[] { 1.0 } }, false, true, false);
 		Near(node.FLength, 7, 0, 10);
 		Near(node.FOutputPoints, 3, 4, 0, 5, 5, 5, 0, 10, 0);
+		Near(Run(new Vector3D[0][], new[] { new[] { 1.0 } }).FOutputPoints);
 	}
 
 	[Fact]
