@@ -120,11 +120,9 @@ namespace VVVV.Nodes
 			var inputs = FInput[helperIndex];			
 			var totalLength = FLength[helperIndex];
 			
-			var i = index;
-			
 			// Input is a fraction of the total length, so 0.5 on a path of length 10 searches for
 			// distance 5.
-			var pathIndex = FindIndex(lengths, inputs[i] * totalLength);						
+			var pathIndex = FindIndex(lengths, inputs[index] * totalLength);						
 			FOutputSlice.Add(pathIndex);
 			FOutputPoints.Add(GetPoint(helpers, pathIndex, lengths.Length - 2));
 		}
@@ -150,8 +148,7 @@ namespace VVVV.Nodes
 			
 			// Result is segment index plus fraction; lengths {0,3,5} with value 4 gives i=2 and 1
 			// + (4-3)/(5-3) = 1.5.
-			double result = (i - 1) + (lengths[i] > lengths[i - 1] ? (value - lengths[i - 1]) / (lengths[i] - lengths[i - 1]) : 0);
-			return result;
+			return (i - 1) + (lengths[i] > lengths[i - 1] ? (value - lengths[i - 1]) / (lengths[i] - lengths[i - 1]) : 0);
 		}
 
 		Vector3D GetPoint(ISpread<Vector3D> helpers, double index, int lastSegment)
